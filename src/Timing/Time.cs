@@ -176,7 +176,7 @@ namespace Oxford.Timing
 			// instead of joining a list that is about to be dropped.
 			connected = true;
 			onFirstConnected();
-			onFirstConnected = null;
+			onFirstConnected = () => { };
 		}
 
 		// Called when we don't connect, or when it times out

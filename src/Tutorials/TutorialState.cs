@@ -23,6 +23,13 @@ namespace Oxford.Tutorials
         }
     }
 
+    public enum TutorialState
+    {
+        Pending,
+        Progressing,
+        Complete
+    }
+
     /// <summary>
     /// Enqueued holds the keys of tutorials waiting to start, oldest first.
     /// </summary>

@@ -12,7 +12,7 @@ namespace Oxford.Levels.Dungeons
 	/// </summary>
 	public class Dungeon : Level
     {
-        public Dungeon(int level_number) : base(level_number, 6, 1, LevelState.PROGRESSING)
+        public Dungeon(int level_number) : base(level_number, 6, 1, LevelState.NEW_ENEMY)
         {}
 
         public override LevelType LevelType
