@@ -12,14 +12,14 @@ namespace Oxford.Rewards.Types
 	/// <summary>
 	/// Picks one item by rarity weight when created, and keeps that choice through saves.
 	/// </summary>
-	public class RandomItemReward : Reward
+	public class RandomItemReward : Reward, Constructible
 	{
 		[SerializeField] private IItemDefinition itemDefinition;
 		[SerializeField] private ICategoryDefinition category;
 		[SerializeField] private int minimumRarity;
 
 		/// <summary>
-		/// Not serialized; taken from ManagerPack when the reward is constructed.
+		/// Not serialized; taken from ManagerPack when the reward is constructed or loaded.
 		/// </summary>
 		private ItemManager itemManager;
 
@@ -82,6 +82,11 @@ namespace Oxford.Rewards.Types
 			Assert.True(enabled, "Only equiping is supported, not un-equiping");
 
 			itemManager.EquipItem(itemManager.GetLoadedItem(itemDefinition));
+		}
+
+		void Constructible.Construct()
+		{
+			itemManager = ManagerPack.GetManager<ItemManager>();
 		}
 	}
 }
