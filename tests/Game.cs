@@ -39,6 +39,9 @@ namespace Oxford.Tests
 			}
 			realTime = 0;
 			EnemyManager.PauseTime = false;
+			// Each game stands for a new process: the idle gold of the games before stops listening.
+			Time.ServerConnected = new Util.DockyardEvent();
+			Time.ServerConnectionLost = new Util.DockyardEvent();
 			Data = data ?? HostData.Make();
 			return new GameManager(new[] { Data }, save);
 		}
