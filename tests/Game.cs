@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Example;
 using Oxford.EventTracking;
+using Oxford.Heros;
 using Oxford.Management;
 using Oxford.Managers;
 using Oxford.Quests;
@@ -53,6 +54,16 @@ namespace Oxford.Tests
 				realTime += 1;
 				game.Update(1f, realTime);
 			}
+		}
+
+		/// <summary>
+		/// The knight at level 5 does 50 damage a second.
+		/// </summary>
+		internal static void UnlockKnight()
+		{
+			var heroes = Get<HeroManager>();
+			heroes.unlockHero(Data.Definitions[0]);
+			heroes.levelHero(Data.Definitions[0], 4);
 		}
 
 		internal static T Get<T>() where T : Manager

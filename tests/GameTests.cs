@@ -29,9 +29,7 @@ namespace Oxford.Tests
 		public void UpdateMovesTimeHeroesAndEnemies()
 		{
 			var game = Game.New();
-			var knight = Game.Data.Definitions[0];
-			Game.Get<HeroManager>().unlockHero(knight);
-			Game.Get<HeroManager>().levelHero(knight, 4);
+			Game.UnlockKnight();
 
 			game.Run(30);
 
@@ -45,10 +43,8 @@ namespace Oxford.Tests
 		public void SaveAndReloadCarriesOnEveryManager()
 		{
 			var game = Game.New();
-			var knight = Game.Data.Definitions[0];
 			var weapons = Game.Data.Items.Keys.Single();
-			Game.Get<HeroManager>().unlockHero(knight);
-			Game.Get<HeroManager>().levelHero(knight, 4);
+			Game.UnlockKnight();
 			Bank.Instance.addPremium((ProtectedInt)12);
 			var items = Game.Get<ItemManager>();
 			items.Purchase(items.GetCategory(weapons)[1]);
@@ -89,8 +85,7 @@ namespace Oxford.Tests
 		{
 			var game = Game.New();
 			var knight = Game.Data.Definitions[0];
-			Game.Get<HeroManager>().unlockHero(knight);
-			Game.Get<HeroManager>().levelHero(knight, 4);
+			Game.UnlockKnight();
 			Bank.Instance.addPremium((ProtectedInt)5);
 			var quests = Game.Get<QuestManager>();
 			quests.AddQuest(killFive);

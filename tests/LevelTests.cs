@@ -18,9 +18,7 @@ namespace Oxford.Tests
 		public void HeroesKillEnemiesForGoldAndBossesEndTheLevel()
 		{
 			var game = Game.New();
-			var heroes = Game.Get<HeroManager>();
-			heroes.unlockHero(Game.Data.Definitions[0]);
-			heroes.levelHero(Game.Data.Definitions[0], 4);
+			Game.UnlockKnight();
 			var changes = new List<Level>();
 			LevelManager.m_level_changed.Event += changes.Add;
 

@@ -13,9 +13,7 @@ namespace Oxford.Tests
 		private static IdleGold StartWithKnight(string save = null, DateTime? now = null)
 		{
 			Game.New(save, now: now);
-			var heroes = Game.Get<HeroManager>();
-			heroes.unlockHero(Game.Data.Definitions[0]);
-			heroes.levelHero(Game.Data.Definitions[0], 4);
+			Game.UnlockKnight();
 			return Game.Get<IdleGold>();
 		}
 
