@@ -19,11 +19,16 @@ namespace Oxford.Tests
 {
 	public class GameTests
 	{
-		private static readonly QuestDefinition killFive = new QuestDefinition
+		private static readonly QuestDefinition killFive = Kill(5);
+
+		private static QuestDefinition Kill(int amount)
 		{
-			SerializationKey = "kill-5", Group = new QuestGroup { ID = "daily" },
-			Trigger = new EventTrigger { Statistic = Statistic.ENEMIES_KILLED, Amount = 5 }
-		};
+			return new QuestDefinition
+			{
+				SerializationKey = "kill-" + amount, Group = new QuestGroup { ID = "daily" },
+				Trigger = new EventTrigger { Statistic = Statistic.ENEMIES_KILLED, Amount = amount }
+			};
+		}
 
 		[Fact]
 		public void UpdateMovesTimeHeroesAndEnemies()
@@ -51,6 +56,8 @@ namespace Oxford.Tests
 			items.EquipItem(items.GetCategory(weapons)[1]);
 			Game.Get<QuestManager>().AddQuest(killFive);
 			Game.Get<QuestManager>().AcceptQuest(killFive);
+			Game.Get<QuestManager>().AddQuest(Kill(50));
+			Game.Get<QuestManager>().AcceptQuest(Kill(50));
 			var reward = RewardManager.RegisterReward(new RewardDefinition(Game.Data.Types[0], d => new GoldReward(d, 100, null)), new RewardData(2f));
 			game.Run(20);
 			var level = game.LevelManager.CurrentLevel;
@@ -67,7 +74,8 @@ namespace Oxford.Tests
 			Assert.Equal(2, Bank.Instance.Premium);
 			Assert.Equal(level.LevelNumber, game.LevelManager.CurrentLevel.LevelNumber);
 			Assert.Equal(level.CurrentStage, game.LevelManager.CurrentLevel.CurrentStage);
-			Assert.Equal(QuestState.COMPLETE, Game.Get<QuestManager>().Quests.Single().Data.State);
+			Assert.Same(game.LevelManager.MaxLevel, game.LevelManager.CurrentLevel);
+			Assert.Equal(QuestState.COMPLETE, Game.Get<QuestManager>().Quests[0].Data.State);
 			Assert.Equal("200", RewardManager.GetReward(reward).Value);
 			Assert.Same(Game.Data.Types[0], RewardManager.GetReward(reward).Data.Definition.Type);
 			Assert.Equal(TutorialState.Progressing, Game.Get<TutorialTracker>().GetTutorial(Game.Data.Tutorials[0]).State);
@@ -76,8 +84,11 @@ namespace Oxford.Tests
 			BigInteger heard = 0;
 			StatisticsManager.RegisterListener(Statistic.ENEMIES_KILLED, value => heard = value);
 			Assert.Equal(kills, heard);
+			StatisticsManager.AddToStatistic(Statistic.ENEMIES_KILLED, 49 - kills);
+			Assert.Equal((BigInteger)49, heard);
+			Assert.Equal(QuestState.ACCEPTED, Game.Get<QuestManager>().Quests[1].Data.State);
 			StatisticsManager.AddToStatistic(Statistic.ENEMIES_KILLED, 1);
-			Assert.Equal(kills + 1, heard);
+			Assert.Equal(QuestState.COMPLETE, Game.Get<QuestManager>().Quests[1].Data.State);
 		}
 
 		[Fact]
@@ -105,9 +116,10 @@ namespace Oxford.Tests
 				Console.SetOut(standardOut);
 			}
 
-			Assert.Contains("RecordHeroLevel(Knight, 1, 5)", console.ToString());
+			Assert.Contains("RecordHeroLevel(Knight, 0, 5)", console.ToString());
 			Assert.False(Game.Get<HeroManager>().GetHero(knight).IsUnlocked);
 			Assert.Equal(0, Game.Get<HeroManager>().GetHero(knight).State.Level);
+			Assert.Equal((BigInteger)0, HeroManager.HeroDPS);
 			Assert.Empty(quests.Quests);
 			Assert.Equal(3, quests.State.QuestPointsRemaining);
 			Assert.Equal((BigInteger)0, Game.Get<IdleGold>().State.Stash);

@@ -25,6 +25,7 @@ namespace Oxford.Tests
 			heroes.levelHero(knight, 9);
 			Assert.Equal(1, unlocked);
 			Assert.Equal(2, dpsChanges);
+			heroes.unlockHero(knight);
 			Assert.Equal(1, heroes.UnlockedCount);
 			Assert.Equal((BigInteger)100, HeroManager.HeroDPS);
 

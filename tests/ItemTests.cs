@@ -46,9 +46,10 @@ namespace Oxford.Tests
 			var items = Game.Get<ItemManager>();
 			var golden = items.GetCategory(Game.Data.Items.Keys.Single())[1];
 
-			items.Purchase(golden, true);
+			bool purchased = false;
+			items.Purchase(golden, true, () => purchased = true);
 
-			Assert.True(golden.State.Purchased);
+			Assert.True(purchased && golden.State.Purchased);
 			Assert.Equal(0, Bank.Instance.Premium);
 		}
 	}

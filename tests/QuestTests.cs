@@ -84,6 +84,7 @@ namespace Oxford.Tests
 			{
 				quests.AcceptQuest(Kill(key));
 			}
+			Assert.Throws<Exception>(() => quests.AcceptQuest(Kill("d")));
 			Assert.Equal(QuestState.LOCKED, quests.Quests[3].Data.State);
 
 			Time.SetServerTime(new DateTime(2026, 3, 3, 6, 0, 0), 0);

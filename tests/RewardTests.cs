@@ -71,8 +71,10 @@ namespace Oxford.Tests
 			Bank.Instance.addPremium((ProtectedInt)10);
 
 			var random = Register(d => new RandomItemReward(d, weapons, 1));
+			var again = Register(d => new RandomItemReward(d, weapons, 1));
 			Assert.Same(golden.Definition, ((RandomItemReward)RewardManager.GetReward(random)).ChosenDefinition);
 			RewardManager.CollectReward(random, false);
+			RewardManager.CollectReward(again, false);
 			RewardManager.GetReward(random).SetEnabled(true);
 			Assert.True(golden.State.Equiped);
 			Assert.Equal(0, Bank.Instance.Premium);
@@ -106,6 +108,8 @@ namespace Oxford.Tests
 			var weapons = Game.Data.Items.Keys.Single();
 			var random = Register(d => new RandomItemReward(d, weapons, 1));
 			var relative = Register(d => new RelativeGoldReward(d, 10f, null));
+			var frozen = Register(d => new RelativeGoldReward(d, 10f, null));
+			RewardManager.FreezeReward(frozen);
 
 			game = Game.New(game.Save(), now: Game.Now.AddSeconds(10));
 			Bank.Instance.addPremium((ProtectedInt)10);
@@ -116,6 +120,7 @@ namespace Oxford.Tests
 
 			Assert.True(Game.Get<ItemManager>().GetCategory(weapons)[1].State.Purchased);
 			Assert.Equal(game.LevelManager.MaxLevel.GoldValue * 10, Bank.Instance.Gold);
+			Assert.Equal("10", RewardManager.GetReward(frozen).Value);
 		}
 	}
 }

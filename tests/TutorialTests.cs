@@ -20,7 +20,7 @@ namespace Oxford.Tests
 			var first = OnKill("first", true);
 			var second = OnKill("second", true);
 			var chained = new TutorialDefinition { Key = "chained" };
-			var immediate = new TutorialDefinition { Key = "immediate", StartImmediately = true };
+			var immediate = new TutorialDefinition { Key = "immediate", StartImmediately = true, BlockingTutorial = true };
 			first.ChainTutorial = chained;
 			var data = HostData.Make();
 			data.Tutorials = new ITutorialDefinition[] { first, second, chained, immediate };
@@ -28,7 +28,11 @@ namespace Oxford.Tests
 			var tracker = Game.Get<TutorialTracker>();
 
 			Assert.Equal(TutorialState.Progressing, tracker.GetTutorial(immediate).State);
+			Assert.True(EnemyManager.PauseTime);
 			StatisticsManager.AddToStatistic(Statistic.ENEMIES_KILLED, 1);
+			Assert.Equal(TutorialState.Pending, tracker.GetTutorial(first).State);
+
+			tracker.Complete(tracker.GetTutorial(immediate));
 			Assert.Equal(TutorialState.Progressing, tracker.GetTutorial(first).State);
 			Assert.Equal(TutorialState.Pending, tracker.GetTutorial(second).State);
 			Assert.True(EnemyManager.PauseTime);

@@ -67,6 +67,7 @@ namespace Oxford.Tests
 			{
 				DebugLogWriter.PrepareEvents();
 				Console.Write("hello");
+				Console.Write((object)5);
 				Console.Error.Write("oops");
 			}
 			finally
@@ -77,7 +78,7 @@ namespace Oxford.Tests
 				DebugLogWriter.onError -= onError;
 			}
 
-			Assert.Equal(new[] { "DLL: hello" }, output);
+			Assert.Equal(new[] { "DLL: hello", "DLL: 5" }, output);
 			Assert.Equal(new[] { "DLL: oops" }, errors);
 		}
 

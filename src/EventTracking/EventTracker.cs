@@ -28,13 +28,21 @@ namespace Oxford.EventTracking
 		private static readonly Dictionary<string, Action> clearers = new Dictionary<string, Action>();
 
 		/// <summary>
-		/// onProgress runs on every change; once the statistic has grown by the trigger's goal
-		/// since this call, the key is cleared and onComplete runs.
+		/// Counts from the statistic as it is now.
 		/// </summary>
 		public static void Subscribe(string key, EventTrigger trigger, Action onProgress, Action onComplete)
 		{
+			Subscribe(key, trigger, StatisticsManager.GetStatistic(trigger.Statistic), onProgress, onComplete);
+		}
+
+		/// <summary>
+		/// onProgress runs on every change; once the statistic has grown by the trigger's goal
+		/// since start, the key is cleared and onComplete runs.
+		/// </summary>
+		public static void Subscribe(string key, EventTrigger trigger, BigInteger start, Action onProgress, Action onComplete)
+		{
 			ClearTrigger(key);
-			var goal = StatisticsManager.GetStatistic(trigger.Statistic) + new BigInteger(trigger.Amount * trigger.Difficulty);
+			var goal = start + new BigInteger(trigger.Amount * trigger.Difficulty);
 			Action listener = () =>
 			{
 				onProgress();

@@ -146,7 +146,7 @@ namespace Oxford.Heros
 			// back to zero.
 			DeadCount = 0;
 			State.DeathDebt = 0;
-			m_tap_bump_changed();
+			updateHeroDPS();
 		}
 
 		public void damageStatChange()
@@ -218,16 +218,12 @@ namespace Oxford.Heros
 			return level_count;
 		}
 
-		/// <summary>
-		/// UnlockedCount is bumped directly here, not recounted, so calling this twice for one hero
-		/// overcounts.
-		/// </summary>
 		public void unlockHero(IHeroDefinition definition)
 		{
 			Analytics.Instance.UnlockHero(definition.Name, GameManager.Instance.PlayerManager.PrestigeCount, GameManager.Instance.LevelManager.MaxLevel.LevelNumber, GameManager.Instance.PlayerManager.TapDamageAttribute.Level);
 				
-			UnlockedCount++;
 			GetInternalHero(definition).unlock();
+			UpdateCount();
 			updateHeroDPS();
 			m_hero_unlocked.Fire();
 		}

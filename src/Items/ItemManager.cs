@@ -94,8 +94,8 @@ namespace Oxford.Items
         }
 
         /// <summary>
-        /// Paid purchases complete only in the Consume callback, and onPurchased runs only on that
-        /// path, not for free items.
+        /// Paid purchases complete only in the Consume callback; onPurchased runs once the item is
+        /// bought, paid or free.
         /// </summary>
         public void Purchase(Item item, bool free = false, Action onPurchased = null)
         {
@@ -118,6 +118,11 @@ namespace Oxford.Items
             else
             {
                 item.Purchase();
+
+                if(onPurchased != null)
+                {
+                    onPurchased();
+                }
             }
         }
 

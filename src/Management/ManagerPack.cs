@@ -29,10 +29,11 @@ namespace Oxford.Management
 		/// </summary>
 		internal static void Load(IEnumerable<IManagerData> data, string json)
 		{
+			// PlayerManager counts a prestige after HeroManager has recorded the levels of the one left.
 			managers = new List<Manager>
 			{
-				new Time(), new StatisticsManager(), new AlarmClock(), new Bank(), new PlayerManager(),
-				new LevelManager(), new EnemyManager(), new HeroManager(), new ItemManager(),
+				new Time(), new StatisticsManager(), new AlarmClock(), new Bank(), new LevelManager(),
+				new EnemyManager(), new HeroManager(), new PlayerManager(), new ItemManager(),
 				new RewardManager(), new QuestManager(), new TutorialTracker(), new IdleGold()
 			};
 

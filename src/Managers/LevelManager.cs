@@ -30,6 +30,17 @@ namespace Oxford.Managers
 
 		public Level MaxLevel { get { return State.MaxLevel; } }
 
+		/// <summary>
+		/// A save holds the two levels as two objects; a standard current level is MaxLevel itself.
+		/// </summary>
+		protected override void Start()
+		{
+			if(CurrentLevel.LevelType == LevelType.STANDARD)
+			{
+				State.CurrentLevel = MaxLevel;
+			}
+		}
+
 		public static void Log(string label, BigInteger value)
 		{
 			Console.WriteLine("(OX) " + label + ": " + value);

@@ -1,6 +1,8 @@
 using System;
 using Oxford.EventTracking;
+using Oxford.GameMath;
 using Oxford.Management;
+using Oxford.Statistics;
 using Oxford.Util;
 
 namespace Oxford.Quests
@@ -57,6 +59,11 @@ namespace Oxford.Quests
 
 		public IQuestDefinition Definition { get; private set; }
 		public QuestState State { get; internal set; }
+
+		/// <summary>
+		/// The statistic when the quest was accepted; the trigger counts from it.
+		/// </summary>
+		public BigInteger TriggerStart { get; internal set; }
 	}
 
 	/// <summary>
@@ -85,6 +92,7 @@ namespace Oxford.Quests
 		public void Accept()
 		{
 			Data.State = QuestState.ACCEPTED;
+			Data.TriggerStart = StatisticsManager.GetStatistic(Data.Definition.Trigger.Statistic);
 			Subscribe();
 		}
 
@@ -123,7 +131,7 @@ namespace Oxford.Quests
 
 		private void Subscribe()
 		{
-			EventTracker.Subscribe(TriggerKey, Data.Definition.Trigger, () => { }, () => Data.State = QuestState.COMPLETE);
+			EventTracker.Subscribe(TriggerKey, Data.Definition.Trigger, Data.TriggerStart, () => { }, () => Data.State = QuestState.COMPLETE);
 		}
 	}
 }

@@ -230,12 +230,10 @@ namespace Oxford.Quests
 
 		public void AcceptQuest(IQuestDefinition questDefinition)
 		{
-			// The quest is accepted before the point check, so on an empty pool it is already
-			// accepted when the exception is thrown.
-			GetQuest(questDefinition).Accept();
-
 			if(State.QuestPointsRemaining <= 0) // You don't have any left
 				throw new Exception("Quest is being activated when the player has no energy left!");
+
+			GetQuest(questDefinition).Accept();
 
 			ChangeQuestPoints(-1);
 		}

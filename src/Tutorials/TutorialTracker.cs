@@ -28,6 +28,8 @@ namespace Oxford.Tutorials
                     State.Tutorials.Add(newTutorial);
                 }
             }
+
+            CheckPause();
         }
 
         public Tutorial GetTutorial(ITutorialDefinition definition)

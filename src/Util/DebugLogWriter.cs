@@ -43,8 +43,6 @@ namespace Oxford.Util
 
         public override void Write(object value)
         {
-            base.Write(value);
-
             onMessage("DLL: " + value);
         }
     }

@@ -52,13 +52,12 @@ namespace Oxford.Rewards.Types
 			return ManagerPack.GetManager<ItemManager>().GetCategory(category).Where(i => i.IsAvailable && i.Definition.Rarity.ID >= minimumRarity && i.Definition.Rewardable);
 		}
 
-		/// <summary>
-		/// Purchases without checking ownership, unlike PurchaseItemReward.
-		/// </summary>
 		protected override void Collect(CollectionType type)
 		{
 			var item = itemManager.GetLoadedItem(itemDefinition);
-			itemManager.Purchase(item);
+
+			if(!item.State.Purchased)
+				itemManager.Purchase(item);
 		}
 
 		protected override void UpdateValue()

@@ -62,9 +62,9 @@ namespace Oxford.Rewards.Types
 			get
 			{
 				// A loaded instance may not have recalculated yet; compute once before first
-				// display.
+				// display, unless it is frozen.
 				if(!calculated)
-					UpdateValue();
+					UpdateRewardValue();
 				
 				return gold.ToReadable();
 			}
