@@ -19,9 +19,10 @@ namespace Oxford.Tests
 		{
 			var first = OnKill("first", true);
 			var second = OnKill("second", true);
-			var chained = new TutorialDefinition { Key = "chained" };
+			var chained = OnKill("chained", false);
 			var immediate = new TutorialDefinition { Key = "immediate", StartImmediately = true, BlockingTutorial = true };
 			first.ChainTutorial = chained;
+			second.ChainTutorial = chained;
 			var data = HostData.Make();
 			data.Tutorials = new ITutorialDefinition[] { first, second, chained, immediate };
 			Game.New(data: data);
@@ -44,6 +45,7 @@ namespace Oxford.Tests
 
 			tracker.Complete(tracker.GetTutorial(second));
 			Assert.Equal(TutorialState.Complete, tracker.GetTutorial(second).State);
+			Assert.Equal(TutorialState.Progressing, tracker.GetTutorial(chained).State);
 			Assert.False(EnemyManager.PauseTime);
 		}
 

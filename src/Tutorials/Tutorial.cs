@@ -85,6 +85,7 @@ namespace Oxford.Tutorials
         internal void Advance()
         {
             if(State == TutorialState.Pending) {
+                EventTracker.ClearTrigger(eventKey);
                 TutorialStarted.Fire();
             }
 
@@ -97,8 +98,10 @@ namespace Oxford.Tutorials
 
                 Assert.False(this == tutorial, "Attempting to chain to self!");
 
-                // The chained tutorial is advanced directly, not through the tracker's queue.
-                tutorial.Advance();
+                // A pending chained tutorial is started directly, not through the tracker's queue.
+                if(tutorial.State == TutorialState.Pending) {
+                    tutorial.Advance();
+                }
             }
         }
 

@@ -72,10 +72,15 @@ namespace Oxford.Tutorials
                 var tutorialKey = State.Enqueued[0];
                 State.Enqueued.RemoveAt(0);
 
-                // Run immediately, we know it has the trigger it should
+                // Run immediately, we know it has the trigger it should; one a chain already
+                // started is passed over
                 var tutorial = State.Tutorials.FirstOrDefault(t => t.Definition.Key == tutorialKey);
 
-                Advance(tutorial);
+                if(tutorial.State == TutorialState.Pending) {
+                    Advance(tutorial);
+                } else {
+                    CheckQueue();
+                }
             }
         }
 

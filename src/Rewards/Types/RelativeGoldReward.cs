@@ -38,6 +38,10 @@ namespace Oxford.Rewards.Types
 
 		protected override void Collect(CollectionType type)
 		{
+			// Collected for good, the reward no longer follows level changes.
+			if(!Data.AllowMultiCollection)
+				LevelManager.m_level_changed.StrippedEvent -= UpdateRewardValue;
+
 			if(type == CollectionType.NONE)
 				Bank.Instance.addGold(gold);
 			else
