@@ -74,8 +74,7 @@ public class IdleGold : Manager<IdleGoldState, IIdleGoldData>
 
     private void SaveIdleGold()
     {
-        double gps = CalculateCurrentGPS();
-        State.GoldPerSecond = gps;
+        State.GoldPerSecond = CalculateCurrentGPS();
         State.SaveTime = Time.ServerNow;
         State.Saved = true;
     }
@@ -88,7 +87,7 @@ public class IdleGold : Manager<IdleGoldState, IIdleGoldData>
         var timeDelta = (Time.ServerNow - State.SaveTime).TotalSeconds;
         if(timeDelta < 30)
         {
-            return (BigInteger)0;
+            return 0;
         }
 
         return CalculateGoldAfterTime(timeDelta);
@@ -107,7 +106,7 @@ public class IdleGold : Manager<IdleGoldState, IIdleGoldData>
 
         if(goldPerSecond < 50.0)
         {
-            gold = new BigInteger(goldPerSecond * (double)timeAway);
+            gold = new BigInteger(goldPerSecond * timeAway);
         }
         else
         {
@@ -153,7 +152,7 @@ public class IdleGold : Manager<IdleGoldState, IIdleGoldData>
     internal override void Prestige()
     {
         base.Prestige();
-        State.Stash = (BigInteger)0;
+        State.Stash = 0;
         State.Saved = false;
     }
 }

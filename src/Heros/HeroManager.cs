@@ -48,8 +48,7 @@ namespace Oxford.Heros
 		/// </summary>
 		public BigInteger CalculateTapDamageBump()
 		{
-			var factor = GetTapDamageBumpFactor();
-			return BigInteger.MultiplyFloating(HeroDPS, factor);
+			return BigInteger.MultiplyFloating(HeroDPS, GetTapDamageBumpFactor());
 		}
 
 		/// <summary>

@@ -161,7 +161,7 @@ namespace Oxford.Quests
 			nextPointReset = CalculateNextPointReset();
 
 			// Fires the number of points spent since the last reset, before the pool is refilled.
-			OnQuestPointReset.Fire((int)maxQuestPoints - State.QuestPointsRemaining);
+			OnQuestPointReset.Fire(maxQuestPoints - State.QuestPointsRemaining);
 
 			State.QuestPointsRemaining = maxQuestPoints;
 

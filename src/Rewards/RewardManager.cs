@@ -51,9 +51,8 @@ namespace Oxford.Rewards
 		
 		public static int RegisterReward(IRewardDefinition rewardDefinition, RewardData data)
 		{
-			var state = Instance.State;
 			// Pre-increment, so the first ID is 1 and IDs are never reused, even after removal.
-			var id = ++state.currentID;
+			var id = ++Instance.State.currentID;
 
 			data.Definition = rewardDefinition;
 

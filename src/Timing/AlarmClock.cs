@@ -39,8 +39,7 @@ namespace Oxford.Timing
 
 		public static void SetAlarm(DateTime time, Action action)
 		{
-			var alarm = new AlarmEntry(time, action);
-			Instance.entries.Add(alarm);
+			Instance.entries.Add(new AlarmEntry(time, action));
 		}
 
 		#endregion

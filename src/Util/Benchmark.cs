@@ -44,8 +44,7 @@ namespace Oxford.Util
 			timer.Stop();
 			Assert.True(benchmarking, "Not yet benchmarking");
 			benchmarking = false;
-			var res = new BenchmarkResult(timer.Elapsed.TotalMilliseconds, currentMessage);
-			results.Add(res);
+			results.Add(new BenchmarkResult(timer.Elapsed.TotalMilliseconds, currentMessage));
 			timer.Reset();
 		}
 

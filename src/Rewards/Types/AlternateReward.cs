@@ -27,9 +27,9 @@ namespace Oxford.Rewards.Types
 			// NONE credits the bank directly; other types go through the shard dropper, animated
 			// when LERP.
 			if(type == CollectionType.NONE)
-				Bank.Instance.addAlternate((BigInteger) alternate);
+				Bank.Instance.addAlternate(alternate);
 			else
-				RewardManager.m_alternate_dropper.DropMulti((BigInteger) alternate, type == CollectionType.LERP);
+				RewardManager.m_alternate_dropper.DropMulti(alternate, type == CollectionType.LERP);
 		}
 
 		protected override void UpdateValue()
