@@ -103,7 +103,7 @@ namespace Oxford.Rewards
 			return reward;
 		}
 
-		//thigns like Leaderboard prizes, achievements etc get to call these.
+		//things like Leaderboard prizes, achievements etc get to call these.
 		public static void CollectReward(int id, bool remove = true, CollectionType collection_type = CollectionType.AUTO)
 		{	
 			var reward = GetReward(id);

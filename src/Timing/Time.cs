@@ -153,7 +153,7 @@ namespace Oxford.Timing
 		{
 			// True when this call restores a lost or never-made connection; ServerConnected fires
 			// only on that transition.
-			bool wasfiredbefore = !m_has_connection;
+			bool wasDisconnected = !m_has_connection;
 
 			m_has_connection = true;
 			m_last_realtime = real_time;
@@ -162,7 +162,7 @@ namespace Oxford.Timing
 			setNewTime(server_time);
 			UpdateInterpolated(real_time);
 
-			if(wasfiredbefore) {
+			if(wasDisconnected) {
 				ServerConnected.Fire();
 				if(!connected) {
 					FireFirstConnected();

@@ -52,11 +52,11 @@ namespace Oxford.Rewards.Types
 		{
 			calculated = true;
 
-			var maxLevel = GameManager.Instance.LevelManager.MaxLevel.GoldValue;
+			var maxLevelGold = GameManager.Instance.LevelManager.MaxLevel.GoldValue;
 
 			// Example: a max-level gold value of 1000, relativeGold 0.5 and multiplier 2 gives
 			// 1000 gold.
-			gold = BigInteger.MultiplyFloating(maxLevel, relativeGold * Data.Multiplier);
+			gold = BigInteger.MultiplyFloating(maxLevelGold, relativeGold * Data.Multiplier);
 			OnValueChanged.Fire();
 		}
 
